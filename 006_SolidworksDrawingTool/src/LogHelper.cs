@@ -1,0 +1,6 @@
+namespace SolidworksDrawingTool
+{
+    class LogHelper
+    {
+    }
+}

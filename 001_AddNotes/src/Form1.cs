@@ -11,6 +11,7 @@ using System.Text;
 using System.Windows.Forms;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
+using View = SolidWorks.Interop.sldworks.View;
 using MaterialSkin;
 using MaterialSkin.Controls;
 using System.Runtime.InteropServices;

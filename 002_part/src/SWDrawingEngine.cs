@@ -8,8 +8,9 @@
  */
 using System;
 using System.Runtime.InteropServices;
-using SldWorks;
-using SwConst;
+using SolidWorks.Interop.sldworks;
+using SolidWorks.Interop.swconst;
+using SldWorks = SolidWorks.Interop.sldworks;
 
 public class SWDrawingEngine
 {

@@ -14,8 +14,10 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using MaterialSkin;
 using MaterialSkin.Controls;
-using SldWorks;
-using swconst;
+using SolidWorks.Interop.sldworks;
+using SolidWorks.Interop.swconst;
+using SldWorks = SolidWorks.Interop.sldworks;
+using View = SolidWorks.Interop.sldworks.View;
 using System.Threading;
 using System.Threading.Tasks;
 

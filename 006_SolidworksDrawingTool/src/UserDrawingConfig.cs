@@ -33,3 +33,28 @@ namespace SolidworksDrawingTool
         public string IsometricViewname { get; set; }
     }
 }
+
+namespace SolidworksDrawingTool
+{
+    public enum CheckStatus { Pass, Fail, Warning }
+
+    /// <summary>
+    /// One row of the pre-check results grid and of the exported checklist.
+    /// </summary>
+    public class ValidationResult
+    {
+        public string Category { get; set; }
+        public string CheckName { get; set; }
+        public CheckStatus Status { get; set; }
+        public string Message { get; set; }
+    }
+
+    /// <summary>
+    /// One row of the model info grid.
+    /// </summary>
+    public class ModelInfoItem
+    {
+        public string Name { get; set; }
+        public string Value { get; set; }
+    }
+}

@@ -11,7 +11,7 @@ using System.Collections;
 using SolidworksDrawingTool;
 using System.Windows.Forms;
 using SWConst = SolidWorks.Interop.swconst;
-using SVT_INV_HoleToolsCheck;
+using View = SolidWorks.Interop.sldworks.View;
 
 namespace SolidworksDrawingTool
 {

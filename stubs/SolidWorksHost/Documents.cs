@@ -226,6 +226,7 @@ namespace SolidWorksHost
             if (line == null) return null;
             var view = AddView(line.Sketch.View.Part, "section", X, Y, Current.Scale);
             view.Name = $"Section View {SectionLabel}-{SectionLabel}";
+            view.Profile = line;
             App.Print($"{view} cut along {line.Name} of \"{line.Sketch.View.Name}\" at {App.Xy(view.Position)}, scale {App.Ratio(view.Ratio)}");
             return view;
         }
@@ -236,6 +237,7 @@ namespace SolidWorksHost
             if (circle == null) return null;
             var view = AddView(circle.Sketch.View.Part, "detail", X, Y, new[] { Scale1, Scale2 });
             view.Name = $"Detail View {LabelIn}";
+            view.Profile = circle;
             App.Print($"{view} inside {circle.Name} of \"{circle.Sketch.View.Name}\" at {App.Xy(view.Position)}, scale {App.Ratio(view.Ratio)}");
             return view;
         }
@@ -384,6 +386,8 @@ namespace SolidWorksHost
         public double Angle;
         public int DisplayMode;
         public List<EdgeItem> Edges;
+        /// <summary>The sketch line or circle that a section or detail view was made from.</summary>
+        public SegmentItem Profile;
         public SketchItem Sketch;
         public List<AnnotationItem> Annotations = new List<AnnotationItem>();
         double[] position = { 0, 0 };

@@ -281,7 +281,7 @@ namespace SolidWorksHost
         /// </summary>
         static int RunAddin(App app, string dll)
         {
-            var type = Assembly.LoadFrom(dll).GetTypes().First(t => t.GetMethod("ConnectToSW") != null);
+            var type = Assembly.LoadFrom(dll).GetTypes().First(t => t.IsClass && t.GetMethod("ConnectToSW") != null);
             Func<Type, MethodInfo> function = attribute => type.GetMethods().First(m => m.IsDefined(attribute));
             function(typeof(ComRegisterFunctionAttribute)).Invoke(null, new object[] { type });
             PrintAddinKeys(type.GUID);

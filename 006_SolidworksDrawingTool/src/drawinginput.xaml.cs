@@ -763,10 +763,10 @@ namespace SolidworksDrawingTool
             TextBlock tb = panel.Children
                                 .OfType<TextBlock>()
                                 .FirstOrDefault(t => t.Text.StartsWith(key));
-            // Splits on the first colon and returns what follows, which needs every row in
-            // CreateViewInfoUI to read "Label : value". A value that itself holds a colon is cut
-            // off there. A null or empty base view gives an empty string, not null.
-            return tb?.Text.Split(':')[1].Trim();
+            // Splits on the first colon only and returns what follows, which needs every row in
+            // CreateViewInfoUI to read "Label : value". A value that itself holds a colon, as the
+            // scale "1:2" does, is kept whole. A null or empty base view gives an empty string, not null.
+            return tb?.Text.Split(new[] { ':' }, 2)[1].Trim();
         }
 
         private int ReadInt(StackPanel panel, string key)

@@ -16,14 +16,7 @@ namespace Microsoft.Office.Interop.Excel
 
     public class Workbooks
     {
-        private readonly List<Workbook> workbooks = new List<Workbook>();
-
-        public Workbook Add()
-        {
-            var workbook = new Workbook();
-            workbooks.Add(workbook);
-            return workbook;
-        }
+        public Workbook Add() => new Workbook();
     }
 
     public class Workbook

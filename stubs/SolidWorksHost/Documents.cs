@@ -49,7 +49,7 @@ namespace SolidWorksHost
 
         public void EditSketch()
         {
-            OpenSketch = Sel.Items.Select(s => s.Item).OfType<FeatureItem>().FirstOrDefault(f => f.Sketch != null)?.Sketch;
+            OpenSketch = Sel.ItemsOf<FeatureItem>().FirstOrDefault(f => f.Sketch != null)?.Sketch;
             if (OpenSketch != null) App.Print($"editing sketch \"{OpenSketch.Name}\" of \"{Title}\"");
         }
 
@@ -151,7 +151,7 @@ namespace SolidWorksHost
 
         public DrawingView AddView(Part part, string orientation, double x, double y, double[] scale)
         {
-            var view = new DrawingView { Name = "Drawing View" + ++viewCount, Sheet = Current, Part = part, Orientation = orientation, Position = new[] { x, y }, Ratio = scale };
+            var view = new DrawingView { Name = "Drawing View" + ++viewCount, Sheet = Current, Part = part, Orientation = orientation, position = new[] { x, y }, Ratio = scale };
             Current.Views.Add(view);
             return view;
         }
@@ -196,8 +196,8 @@ namespace SolidWorksHost
             return view;
         }
 
-        DrawingView SelectedView => Sel.Items.Select(s => s.Item).OfType<DrawingView>().FirstOrDefault(v => v.Part != null);
-        SegmentItem SelectedSegment(string kind) => Sel.Items.Select(s => s.Item).OfType<SegmentItem>().FirstOrDefault(s => s.Kind == kind && s.Sketch.View != null);
+        DrawingView SelectedView => Sel.ItemsOf<DrawingView>().FirstOrDefault(v => v.Part != null);
+        SegmentItem SelectedSegment(string kind) => Sel.ItemsOf<SegmentItem>().FirstOrDefault(s => s.Kind == kind && s.Sketch.View != null);
 
         public View CreateUnfoldedViewAt3(double X, double Y, double Z, bool NotAligned)
         {
@@ -277,15 +277,16 @@ namespace SolidWorksHost
         public override Note InsertNote(string Text)
         {
             var note = new NoteItem { Doc = this, Text = Text };
-            (ActiveView ?? Current.SheetView).Annotations.Add(note);
-            App.Print($"{note} inserted into \"{(ActiveView ?? Current.SheetView).Name}\"");
+            var view = ActiveView ?? Current.SheetView;
+            view.Annotations.Add(note);
+            App.Print($"{note} inserted into \"{view.Name}\"");
             return note;
         }
 
         /// <summary>Dimensions the selected edge, in the view that the edge was taken from.</summary>
         public override object AddDimension2(double X, double Y, double Z)
         {
-            var edge = Sel.Items.Select(s => s.Item).OfType<EdgeItem>().FirstOrDefault();
+            var edge = Sel.ItemsOf<EdgeItem>().FirstOrDefault();
             var view = edge?.View ?? ActiveView;
             if (edge == null || view == null) return null;
             var curve = edge.Curve;
@@ -298,7 +299,7 @@ namespace SolidWorksHost
         /// <summary>Arranges the selected dimensions, or every dimension of the drawing when none is selected.</summary>
         public override bool AlignDimensions(int AlignType, double Gap)
         {
-            var dims = Sel.Items.Select(s => s.Item).OfType<DimensionItem>().ToList();
+            var dims = Sel.ItemsOf<DimensionItem>().ToList();
             if (dims.Count == 0) dims = AllViews.SelectMany(v => v.Annotations).OfType<DimensionItem>().ToList();
             if (dims.Count == 0) return false;
             App.Print($"{dims.Count} dimension(s) auto-arranged");
@@ -390,7 +391,7 @@ namespace SolidWorksHost
         public SegmentItem Profile;
         public SketchItem Sketch;
         public List<AnnotationItem> Annotations = new List<AnnotationItem>();
-        double[] position = { 0, 0 };
+        internal double[] position = { 0, 0 };
         int useSheetScale;
 
         public string Name { get; set; }
@@ -418,7 +419,7 @@ namespace SolidWorksHost
         public double[] Position
         {
             get => (double[])position.Clone();
-            set { position = new[] { value[0], value[1] }; if (Part != null && Sheet.Views.Contains(this)) App.Print($"{this} moved to {App.Xy(position)}"); }
+            set { position = new[] { value[0], value[1] }; App.Print($"{this} moved to {App.Xy(position)}"); }
         }
 
         // Called late-bound by the section and detail view tool.
@@ -476,6 +477,7 @@ namespace SolidWorksHost
             return Items.Count;
         }
 
+        public IEnumerable<T> ItemsOf<T>() => Items.Select(s => s.Item).OfType<T>();
         Selected At(int index) => Items.ElementAtOrDefault(index - 1);
         public object GetSelectedObject6(int Index, int Mark) => At(Index)?.Item;
         public int GetSelectedObjectType3(int Index, int Mark) => At(Index)?.Type ?? 0;
@@ -516,7 +518,7 @@ namespace SolidWorksHost
         /// <summary>Copies the segments of the selected sketch into the open sketch.</summary>
         public bool SketchUseEdge3(bool Chain, bool InnerLoops)
         {
-            var source = doc.Sel.Items.Select(s => s.Item).OfType<FeatureItem>().FirstOrDefault(f => f.Sketch != null)?.Sketch;
+            var source = doc.Sel.ItemsOf<FeatureItem>().FirstOrDefault(f => f.Sketch != null)?.Sketch;
             if (doc.OpenSketch == null || source == null) return false;
             foreach (var segment in source.Segments)
                 doc.OpenSketch.Add(segment.Kind, segment.Curve);

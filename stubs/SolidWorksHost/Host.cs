@@ -121,6 +121,7 @@ namespace SolidWorksHost
 
         static double[] Numbers(XAttribute a) => a == null ? null : ((string)a).Split((char[])null, StringSplitOptions.RemoveEmptyEntries).Select(s => double.Parse(s, CultureInfo.InvariantCulture)).ToArray();
         static double Number(XElement x, string name) => (double?)x.Attribute(name) ?? 0;
+        static double[] ScaleOf(XElement x) => ((string)x.Attribute("scale") ?? "1:1").Split(':').Select(s => double.Parse(s, CultureInfo.InvariantCulture)).ToArray();
         static bool Flag(XElement x, string name) => (bool?)x.Attribute(name) ?? false;
 
         static CurveItem Curve(XElement x)
@@ -184,11 +185,11 @@ namespace SolidWorksHost
             foreach (var s in x.Elements("sheet"))
             {
                 var sheet = drawing.AddSheet((string)s.Attribute("name"), new[] { Number(s, "width"), Number(s, "height") }, 12, (string)s.Attribute("template"));
-                sheet.Scale = ((string)s.Attribute("scale") ?? "1:1").Split(':').Select(double.Parse).ToArray();
+                sheet.Scale = ScaleOf(s);
                 foreach (var v in s.Elements("view"))
                 {
                     var part = app.Documents.OfType<Part>().First(p => p.Path == (string)v.Attribute("part"));
-                    var view = drawing.AddView(part, (string)v.Attribute("orientation"), Number(v, "x"), Number(v, "y"), ((string)v.Attribute("scale") ?? "1:1").Split(':').Select(double.Parse).ToArray());
+                    var view = drawing.AddView(part, (string)v.Attribute("orientation"), Number(v, "x"), Number(v, "y"), ScaleOf(v));
                     view.Name = (string)v.Attribute("name") ?? view.Name;
                     if (v.Elements("edge").Any())
                         view.Edges = v.Elements("edge").Select(e => new EdgeItem { Doc = drawing, View = view, Curve = Curve(e) }).ToList();
@@ -269,11 +270,9 @@ namespace SolidWorksHost
                 string file = Path.Combine(hostFolder, new AssemblyName(e.Name).Name + ".dll");
                 return File.Exists(file) ? Assembly.LoadFrom(file) : null;
             };
-            Start(args[0]);
+            Load(args[0]).Register();
             return AppDomain.CurrentDomain.ExecuteAssembly(target);
         }
-
-        static void Start(string input) => Load(input).Register();
 
         /// <summary>
         /// The host's part for an add-in: registration, connection, a click on each command (after
@@ -288,10 +287,10 @@ namespace SolidWorksHost
 
             dynamic addin = Activator.CreateInstance(type);
             Print($"ConnectToSW: {addin.ConnectToSW(app, 1)}");
+            var callbacks = app.AddinCallbacks.GetType();
             foreach (var group in app.Commands.Groups.Values.ToList())
                 foreach (var item in group.Items)
                 {
-                    var callbacks = app.AddinCallbacks.GetType();
                     object enabled = callbacks.GetMethod(item.Enable).Invoke(app.AddinCallbacks, null);
                     Print($"click \"{item.Name}\" (enable {enabled})");
                     if (Convert.ToInt32(enabled) == 1) callbacks.GetMethod(item.Callback).Invoke(app.AddinCallbacks, null);

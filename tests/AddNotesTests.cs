@@ -69,6 +69,12 @@ namespace DrawingTool.Tests
                 Assert.Equal(new[] { message }, MessageBoxes.Shown);
             }
 
+            var notLoaded = StandIn.Sample("drawing.xml");
+            notLoaded.Root.Element("parts").Remove();
+            StandIn.Start(notLoaded);
+            ClickAddNotes();
+            Assert.Equal(new[] { "The model of the first view is not loaded." }, MessageBoxes.Shown);
+
             var part = StandIn.Sample("part.xml").Root.Element("part");
             part.Elements("feature").Where(f => (string)f.Attribute("type") == "SheetMetal").Remove();
             var withoutSheetMetal = StandIn.Sample("drawing.xml");

@@ -53,15 +53,15 @@ namespace DrawingTool.Tests
             SwAddin.RegisterFunction(typeof(SwAddin));
             using (var key = Registry.LocalMachine.OpenSubKey(addinKey))
             {
-                Assert.Equal("Custom AddIn", key.GetValue("DrawingTool"));
-                Assert.Equal("Custom AddIns to run the modules", key.GetValue("DrawingTool AddIn"));
+                Assert.Equal("Custom AddIn", key.GetValue("Title"));
+                Assert.Equal("Custom AddIns to run the modules", key.GetValue("Description"));
             }
             using (var key = Registry.CurrentUser.OpenSubKey(startupKey))
                 Assert.Equal(1, key.GetValue(null));
             SwAddin.UnregisterFunction(typeof(SwAddin));
             Assert.Null(Registry.LocalMachine.OpenSubKey(addinKey));
             Assert.Null(Registry.CurrentUser.OpenSubKey(startupKey));
-            // Unregistering again finds no key and only writes to the console.
+            // Unregistering again finds no key and passes over it.
             SwAddin.UnregisterFunction(typeof(SwAddin));
         }
     }

@@ -37,9 +37,9 @@ namespace DrawingTool.Tests
             ((Drawing)app.Active).Current.Views.Single(v => v.Name == view).Annotations.OfType<DimensionItem>().Select(d => Math.Round(d.Value, 4)).ToList();
 
         [Theory]
-        [InlineData(null, 8, "0.12 0.08 0.0405 0.01")]
+        [InlineData(null, 10, "0.12 0.08 0.0405 0.04 0.01")]
         [InlineData("Model Dimensions", 1, "0.12 0.08")]
-        [InlineData("Both", 9, "0.12 0.08 0.12 0.08 0.0405 0.01")]
+        [InlineData("Both", 11, "0.12 0.08 0.12 0.08 0.0405 0.04 0.01")]
         public void Generate_DimensionsEveryViewButTheIsometric(string mode, int added, string inFirstView)
         {
             var app = StandIn.Start("drawing.xml");
@@ -55,12 +55,12 @@ namespace DrawingTool.Tests
         }
 
         [Fact]
-        public void Generate_EdgeMode_SkipsRoundedDuplicatesAndShortLines()
+        public void Generate_EdgeMode_SkipsDuplicatesAndShortLines()
         {
             var app = StandIn.Start("drawing.xml");
             var log = Generate("Edge Dimensions").log;
             Assert.Contains("Duplicate dimension 0.12 already in this view", log);
-            Assert.Contains("Duplicate dimension 0.04 already in this view", log);
+            Assert.DoesNotContain("Duplicate dimension 0.04 already in this view", log);
             Assert.DoesNotContain(0.0015, Dimensions(app, "Drawing View1"));
         }
 
@@ -78,12 +78,12 @@ namespace DrawingTool.Tests
         }
 
         [Theory]
-        [InlineData(0.014, true)]
-        [InlineData(0.015, false)]
-        public void DimensionAlreadyInView_ComparesValuesRoundedToTwoPlaces(double value, bool duplicate)
+        [InlineData(0.040001, true)]
+        [InlineData(0.0405, false)]
+        public void DimensionAlreadyInView_ComparesMillimetresRoundedToTwoPlaces(double value, bool duplicate)
         {
             using (var form = new GenerateDimensions.Form1())
-                Assert.Equal(duplicate, StandIn.Call(form, "DimensionAlreadyInView", value, new List<double> { 0.01 }));
+                Assert.Equal(duplicate, StandIn.Call(form, "DimensionAlreadyInView", value, new List<double> { 40 }));
         }
     }
 }

@@ -23,8 +23,17 @@ namespace DrawingTool.Tests
         public void Load_ChecksForADrawing_AndCustomShowsTheRatioBoxes()
         {
             StandIn.NotRunning();
-            using (var form = new InputUI()) form.Show();
-            Assert.Equal(new[] { "SolidWorks is not running." }, MessageBoxes.Shown);
+            InputUI.swModel = null; // as at the program's start
+            using (var form = new InputUI())
+            {
+                form.Show();
+                // Create with the detail option then ends in an error box, not an exception.
+                Control<RadioButton>(form, "radioButton_DetailView").Checked = true;
+                Control<Button>(form, "button_Create").PerformClick();
+            }
+            Assert.Equal("SolidWorks is not running.", MessageBoxes.Shown[0]);
+            Assert.StartsWith("An error occurred while creating the detail view:", MessageBoxes.Shown[1]);
+            MessageBoxes.Clear();
 
             var input = StandIn.Sample("drawing.xml");
             input.Root.SetAttributeValue("active", @"C:\Parts\Bracket.SLDPRT");
@@ -72,13 +81,14 @@ namespace DrawingTool.Tests
             Assert.Equal(new[] { 0.12, 0.2 }, sections[0].Position.Select(c => System.Math.Round(c, 9)));
             Assert.Equal(new[] { 0.1, 0.12 }, sections[1].Position.Select(c => System.Math.Round(c, 9)));
             var line = drawing.Current.Views[0].Sketch.Segments[0];
-            Assert.Equal(new[] { 0.1 / 1000, 0.2 / 1000, 0, 0.14 / 1000, 0.2 / 1000, 0 }, line.Curve.P0.Concat(line.Curve.P1));
+            Assert.Equal(new[] { 0.1, 0.2, 0, 0.14, 0.2, 0 }, line.Curve.P0.Concat(line.Curve.P1));
             Assert.Equal(Enumerable.Repeat("Section view created.", 3), MessageBoxes.Shown);
         }
 
         [Fact]
-        public void DetailView_FromTheLastPick_SitsBelowIt()
+        public void DetailView_FromTheOnePick_SitsBelowIt()
         {
+            // The second pick is a later click, which the detail view does not wait for.
             var app = StartWithPoints("0.2 0.15 0", "0.22 0.16 0");
             var drawing = (Drawing)app.Active;
             using (var form = new InputUI())
@@ -92,9 +102,9 @@ namespace DrawingTool.Tests
             var detail = drawing.Current.Views.Last();
             Assert.Matches("^Detail View [A-Z]$", detail.Name);
             Assert.Equal("2:1", App.Ratio(detail.Ratio));
-            Assert.Equal(new[] { 0.22, 0.11 }, detail.Position.Select(c => System.Math.Round(c, 9)));
+            Assert.Equal(new[] { 0.2, 0.1 }, detail.Position.Select(c => System.Math.Round(c, 9)));
             var circle = drawing.Current.Views[0].Sketch.Segments.Single();
-            Assert.Equal(new[] { 0.22 / 1000, 0.16 / 1000, 0 }, circle.Curve.Center);
+            Assert.Equal(new[] { 0.2, 0.15, 0 }, circle.Curve.Center);
             Assert.Equal(0.01, circle.Curve.Radius);
             Assert.Equal(new[] { "Detail view created." }, MessageBoxes.Shown);
         }

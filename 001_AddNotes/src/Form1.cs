@@ -93,6 +93,12 @@ namespace AddNotes
                 {
                     ModelDoc2 swRefModel = swView.ReferencedDocument;
 
+                    if (swRefModel == null)
+                    {
+                        MessageBox.Show("The model of the first view is not loaded.");
+                        return;
+                    }
+
                     // Only a part carries the sheet-metal feature read below, so views of other
                     // document types are skipped without a message.
                     if (swRefModel.GetType() == (int)swDocumentTypes_e.swDocPART)

@@ -78,7 +78,16 @@ namespace SW_CreateSectionAndDetailViews_V2
 
             if (radioButton_DetailView.Checked == true)
             {
-                CreateDetailView();
+                try
+                {
+                    CreateDetailView();
+                }
+                catch (Exception ex)
+                {
+                    Log("CreateDetailView exception: " + ex.ToString());
+                    MessageBox.Show("An error occurred while creating the detail view:\r\n" + ex.Message,
+                                    "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
             }
         }
 
@@ -157,10 +166,10 @@ namespace SW_CreateSectionAndDetailViews_V2
 
                 DrawingDoc swDraw = (DrawingDoc)swModel;
                 // The paired InsertSketch2 calls wrap the line creation so the line is drawn
-                // inside a sketch. The line ends are the picked coordinates divided by 1000, while
-                // the view position above uses them undivided.
+                // inside a sketch. The line ends are the picked coordinates, in metres as the view
+                // position above.
                 swModel.InsertSketch2(true);
-                swModel.CreateLine2(pX1 / 1000, pY1 / 1000, pZ1 / 1000, pX2 / 1000, pY2 / 1000, pZ2 / 1000);
+                swModel.CreateLine2(pX1, pY1, pZ1, pX2, pY2, pZ2);
 
                 swModel.InsertSketch2(true);
 
@@ -171,8 +180,8 @@ namespace SW_CreateSectionAndDetailViews_V2
                 // One of 26 letters drawn at random, so two views may get the same label.
                 string labelDisp = GetRandomUppercaseLetter();
 
-                // May return null; then the scale step is skipped, but the success message is
-                // still shown.
+                // May return null; then the scale step is skipped and the user is told that no
+                // view was made.
                 SolidWorks.Interop.sldworks.View swView = swDraw.CreateSectionViewAt5(viewX, viewY, 0, labelDisp, 1, customLabel, scale);
 
                 // Get selected scale
@@ -302,9 +311,9 @@ namespace SW_CreateSectionAndDetailViews_V2
                     }
                 }
 
-                // Reached even when swView is null or every scale attempt failed; those failures
-                // show only in the log.
-                MessageBox.Show("Section view created.");
+                // Reached even when every scale attempt failed; those failures show only in the
+                // log.
+                MessageBox.Show(swView != null ? "Section view created." : "Section view was not created.");
                 Log("CreateSectionView completed successfully.");
             }
             catch (Exception ex)
@@ -318,12 +327,11 @@ namespace SW_CreateSectionAndDetailViews_V2
         /// <summary>
         /// Same flow as CreateSectionView, but with a single pick: a circle is sketched at the
         /// point and a detail view is placed just below it. Only the scale handling is inside a try
-        /// here, so exceptions while picking or creating leave this method.
+        /// here, so exceptions while picking or creating leave this method for the click handler.
         /// </summary>
         private void CreateDetailView()
         {
-            // Used as the circle radius without the division by 1000 that is applied to the
-            // centre.
+            // Used as the circle radius, in metres as the centre.
             double radiusDetail = 0.01; // 10mm radius default
             SelectionMgr selMgr = swModel.SelectionManager;
 
@@ -351,10 +359,10 @@ namespace SW_CreateSectionAndDetailViews_V2
             // Get center point for detail view
             swModel.ClearSelection2(true);
             swApp.SendMsgToUser2("Please pick the point and click in the drawing..", (int)swMessageBoxIcon_e.swMbInformation, (int)swMessageBoxBtn_e.swMbOk);
-            // The loop exits only once two or more objects are selected, and the point of the last
-            // one is used; e.g. a count of 3 reads the point of item 3.
+            // The loop exits once anything is selected, and the point of the last selected item
+            // is used; e.g. a count of 3 reads the point of item 3.
             int selectionCount = selMgr.GetSelectedObjectCount2(-1);
-            while (selectionCount == 0 || selectionCount == 1)
+            while (selectionCount == 0)
             {
                 Thread.Sleep(100);
                 selectionCount = selMgr.GetSelectedObjectCount2(-1);
@@ -366,8 +374,8 @@ namespace SW_CreateSectionAndDetailViews_V2
             DrawingDoc swDraw = (DrawingDoc)swModel;
             swModel.InsertSketch2(true);
 
-            // Circle centre is the pick divided by 1000, with z fixed at 0.
-            skMgr.CreateCircleByRadius(centerPoint[0] / 1000, centerPoint[1] / 1000, 0, radiusDetail);
+            // Circle centre is the pick, with z fixed at 0.
+            skMgr.CreateCircleByRadius(centerPoint[0], centerPoint[1], 0, radiusDetail);
             swModel.InsertSketch2(true);
 
             int viewType = 1;
@@ -499,8 +507,8 @@ namespace SW_CreateSectionAndDetailViews_V2
                     }
                 }
 
-                // Shown even when swView is null and no scale was applied.
-                MessageBox.Show("Detail view created.");
+                // Shown even when no scale was applied.
+                MessageBox.Show(swView != null ? "Detail view created." : "Detail view was not created.");
                 Log("Detail View completed successfully.");
             }
             catch (Exception exScaleHandling)

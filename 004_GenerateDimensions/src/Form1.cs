@@ -443,10 +443,10 @@ namespace GenerateDimensions
                             try
                             {
                                 CurveParamData cpd = swEdge.GetCurveParams3() as CurveParamData;
-                                // For a full circle the length is π times the diameter, so
-                                // dividing gives the diameter. For example, radius 0.01 gives
-                                // length 0.0628 and a value of 0.02.
-                                dimValue = swCurve.GetLength3(cpd.UMinValue, cpd.UMaxValue) / Math.PI;
+                                // The length over the angle span is the radius, for a full
+                                // circle or an arc, and twice that the diameter. For example,
+                                // radius 0.01 gives length 0.0628 over 2π and a value of 0.02.
+                                dimValue = swCurve.GetLength3(cpd.UMinValue, cpd.UMaxValue) / (cpd.UMaxValue - cpd.UMinValue) * 2;
                                 if (dimValue >= 0.005) shouldAdd = true;
                             }
                             catch { }
@@ -480,7 +480,7 @@ namespace GenerateDimensions
                                 // A value is recorded only after a dimension was actually placed,
                                 // so a failed placement does not block a later edge with the same
                                 // value.
-                                viewDimensions.Add(Math.Round(dimValue, 2));
+                                viewDimensions.Add(Math.Round(dimValue * 1000, 2));
                                 dimensionsPlaced++;
                             }
                         }
@@ -502,10 +502,11 @@ namespace GenerateDimensions
         // Check if this dimension value was already placed in the current view
         private bool DimensionAlreadyInView(double dimValue, List<double> viewDimensions)
         {
-            // The value is rounded to two places, as the stored values are, so the comparison
-            // amounts to equality after rounding. For example, 0.012 and 0.014 both become 0.01,
-            // so the second counts as a duplicate.
-            double roundedValue = Math.Round(dimValue, 2);
+            // The value, in metres, is taken in millimetres and rounded to two places, as the
+            // stored values are, so the comparison amounts to equality after rounding. For
+            // example, 0.012 and 0.01200001 both become 12.00, so the second counts as a
+            // duplicate, while 0.0405 and 0.04 stay apart.
+            double roundedValue = Math.Round(dimValue * 1000, 2);
             foreach (double viewValue in viewDimensions)
             {
                 if (Math.Abs(viewValue - roundedValue) < 0.01)

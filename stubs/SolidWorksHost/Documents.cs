@@ -401,7 +401,7 @@ namespace SolidWorksHost
         public string GetReferencedModelName() => Part?.Path;
         public override string ToString() => $"view \"{Name}\"";
 
-        public View GetNextView() => Part == null ? Sheet.Views.FirstOrDefault() : Sheet.Views.ElementAtOrDefault(Sheet.Views.IndexOf(this) + 1);
+        public View GetNextView() => this == Sheet.SheetView ? Sheet.Views.FirstOrDefault() : Sheet.Views.ElementAtOrDefault(Sheet.Views.IndexOf(this) + 1);
 
         /// <summary>1 makes the view follow the sheet's scale.</summary>
         public int UseSheetScale

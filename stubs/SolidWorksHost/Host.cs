@@ -188,7 +188,8 @@ namespace SolidWorksHost
                 sheet.Scale = ScaleOf(s);
                 foreach (var v in s.Elements("view"))
                 {
-                    var part = app.Documents.OfType<Part>().First(p => p.Path == (string)v.Attribute("part"));
+                    // A view of a part that the input does not hold has its model not loaded.
+                    var part = app.Documents.OfType<Part>().FirstOrDefault(p => p.Path == (string)v.Attribute("part"));
                     var view = drawing.AddView(part, (string)v.Attribute("orientation"), Number(v, "x"), Number(v, "y"), ScaleOf(v));
                     view.Name = (string)v.Attribute("name") ?? view.Name;
                     if (v.Elements("edge").Any())

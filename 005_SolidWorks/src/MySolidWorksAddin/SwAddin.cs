@@ -98,8 +98,8 @@ namespace MySolidWorksAddin
         /// These constants serve as registry value names, not key paths: the Title and Description
         /// values are written under them.
         /// </summary>
-        private const string ADD_IN_TITLE_REG_KEY_NAME = "DrawingTool";
-        private const string ADD_IN_DESCRIPTION_REG_KEY_NAME = "DrawingTool AddIn";
+        private const string ADD_IN_TITLE_REG_KEY_NAME = "Title";
+        private const string ADD_IN_DESCRIPTION_REG_KEY_NAME = "Description";
 
         // ---------------------------------------------------------------------
         //  ISwAddin Implementation
@@ -382,12 +382,14 @@ Tuple.Create("NotesCreation", "Notes Creator")
                 subkey.SetValue(null, 0); // Default value
                 subkey.SetValue(ADD_IN_TITLE_REG_KEY_NAME, addInTitle); // Title
                 subkey.SetValue(ADD_IN_DESCRIPTION_REG_KEY_NAME, addInDescription); // Description
+                subkey.Close();
 
                 // Create the Registry Key under `HKEY_CURRENT_USER` to enable "Start with SolidWorks"
                 RegistryKey subkeyStartUp = Registry.CurrentUser.CreateSubKey(string.Format(ADDIN_STARTUP_KEY_TEMPLATE, t.GUID));
                 // Convert.ToInt32(true) gives 1, so the add-in loads at SolidWorks startup for the
                 // registering user.
                 subkeyStartUp.SetValue(null, Convert.ToInt32(startUp), RegistryValueKind.DWord);
+                subkeyStartUp.Close();
             }
             catch (Exception ex)
             {
@@ -408,15 +410,15 @@ Tuple.Create("NotesCreation", "Notes Creator")
                 string startupKey = string.Format(ADDIN_STARTUP_KEY_TEMPLATE, t.GUID);
 
                 // Delete keys from `HKEY_LOCAL_MACHINE`
-                Registry.LocalMachine.DeleteSubKey(addInKey);
+                Registry.LocalMachine.DeleteSubKey(addInKey, false);
 
                 // Delete keys from `HKEY_CURRENT_USER`
-                Registry.CurrentUser.DeleteSubKey(startupKey);
+                Registry.CurrentUser.DeleteSubKey(startupKey, false);
             }
             catch (Exception ex)
             {
-                // DeleteSubKey throws if a key is absent, and the catch then skips any deletion
-                // not yet done, so a missing HKLM key leaves the HKCU key in place.
+                // An absent key is passed over, so the catch sees only other failures, which
+                // skip any deletion not yet done.
                 Console.WriteLine($"Error while unregistering the add-in: {ex.Message}");
             }
         }

@@ -83,16 +83,18 @@ namespace DrawingTool.Tests
         }
 
         [Fact]
-        public void CreateDrawing_WithoutTemplate_OrWithAnUnmappedBaseView_Stops()
+        public void CreateDrawing_WithoutTemplate_Stops_WithAnUnmappedBaseView_BuildsTheOtherSheets()
         {
             var app = StandIn.Start("part.xml");
             var helper = new cls_drawing();
-            helper.DrawngCreatnFor_Part(app, app.Active, new UserDrawingConfig { TemplateFile = "A3-missing.slddrt" }, null, "");
+            Assert.False(helper.DrawngCreatnFor_Part(app, app.Active, new UserDrawingConfig { TemplateFile = "A3-missing.slddrt" }, null, ""));
             Assert.Empty(app.Documents.OfType<Drawing>());
-            // The base view names of the dialog before it offered the names the map knows.
-            var drawing = Create(app, helper, Sheet(1, "*Front", 3, "1:2"), Sheet(2, "", flat: true));
-            Assert.Equal(new[] { "Failed to create drawing from template: A3-missing.slddrt", "View '*Front' is not supported in mapping dictionary.", "Error occurred while creating drawing. Check error log." }, MessageBoxes.Shown);
-            Assert.Empty(Assert.Single(drawing.Sheets).Views);
+            // The base view names of the dialog before it offered the names the map knows: no base
+            // view, so no view is projected from it, and the next sheet is still built.
+            var drawing = Create(app, helper, Sheet(1, "*Front", 3, "1:2", iso: true), Sheet(2, "", flat: true));
+            Assert.Equal(new[] { "Failed to create drawing from template: A3-missing.slddrt", "View '*Front' is not supported in mapping dictionary.", "Failed to create view: Top View", "Failed to create view: Left View" }, MessageBoxes.Shown);
+            Assert.Empty(drawing.Sheets[0].Views);
+            Assert.Equal("flat pattern", Assert.Single(drawing.Sheets[1].Views).Orientation);
         }
 
         [Fact]
@@ -112,6 +114,21 @@ namespace DrawingTool.Tests
             helper.CreateSectionView(app, drawing, drawing, "Drawing View9", 'C', "Sketch1");
             helper.CreateDetailView(app, drawing, drawing, "Drawing View9", 'C', "Sketch1");
             Assert.Equal(new[] { "Failed to find view: Drawing View9", "Failed to find view: Drawing View9" }, MessageBoxes.Shown);
+        }
+
+        [Fact]
+        public void AddView_FromASketchWithoutALine_OrWithoutAnArc_FailsWithItsMessage()
+        {
+            foreach (var kind in new[] { "Line", "Arc" })
+            {
+                var app = StandIn.Start("drawing.xml");
+                var drawing = (Drawing)app.Active;
+                app.Documents.OfType<Part>().Single().Features.First(f => f.Sketch != null).Sketch.Segments.RemoveAll(s => s.Kind == kind);
+                var helper = new cls_drawing();
+                Action add = () => { if (kind == "Line") helper.CreateSectionView(app, drawing, drawing, "Drawing View1", 'A', "Sketch1"); else helper.CreateDetailView(app, drawing, drawing, "Drawing View1", 'B', "Sketch1"); };
+                Assert.Equal($"No {kind.ToLower()} found in sketch: Sketch1", Assert.Throws<InvalidOperationException>(add).Message);
+                Assert.Equal(3, drawing.Current.Views.Count);
+            }
         }
 
         [Fact]

@@ -28,7 +28,10 @@ namespace SolidworksDrawingTool
         private View IsometricView = null;
         private string IsometricViewName = null;
         private ViewInfo viewInfo = new ViewInfo();
-        public void DrawngCreatnFor_Part(SldWorks swApp, ModelDoc2 swModel, UserDrawingConfig cfg, Dictionary<string, string> TitleBlkAttributeInfoDict, String bendNote)
+        /// <summary>
+        /// Returns false when no drawing was created or building it failed; the reason has been shown.
+        /// </summary>
+        public bool DrawngCreatnFor_Part(SldWorks swApp, ModelDoc2 swModel, UserDrawingConfig cfg, Dictionary<string, string> TitleBlkAttributeInfoDict, String bendNote)
         {
             try
             {
@@ -43,7 +46,7 @@ namespace SolidworksDrawingTool
                 if (swDraw == null)
                 {
                     MessageBox.Show("Failed to create drawing from template: " + TemplateFile);
-                    return;
+                    return false;
                 }
 
                 DrawingDoc Drawing = (DrawingDoc)swDraw;
@@ -156,13 +159,14 @@ namespace SolidworksDrawingTool
                     }
                     IndexOfSheet++;
                 }
-
+                return true;
             }
             catch (Exception ex)
             {
                 // Any failure stops the remaining sheets. The drawing is left open with whatever
-                // had been built up to that point.
-                MessageBox.Show("Error occurred while creating drawing. Check error log." );
+                // had been built up to that point, and the failure's message is shown.
+                MessageBox.Show("Error occurred while creating drawing: " + ex.Message);
+                return false;
             }
         }
 
@@ -215,7 +219,7 @@ namespace SolidworksDrawingTool
 
                 // The segment with the highest "LineN" suffix is treated as the most recently
                 // created one. Names without a numeric suffix are skipped. If no segment matches,
-                // FarthestLineSegment stays null.
+                // there is no line to cut along, and the method throws, so the caller keeps its label.
                 foreach (SketchSegment sketchSegment in sketchSegments)
                 {
                     string segmentName = sketchSegment.GetName();
@@ -234,6 +238,8 @@ namespace SolidworksDrawingTool
                     }
 
                 }
+                if (FarthestLineSegment == null)
+                    throw new InvalidOperationException("No line found in sketch: " + SketchName);
                 boolSelected = swDraw.Extension.SelectByID2(FarthestLineSegment.GetName(), "SKETCHSEGMENT", 0, 0, 0, false, 0, null, 0);
 
                 int totalRows = 3, totalCols = 3;
@@ -293,7 +299,8 @@ namespace SolidworksDrawingTool
                 SketchSegment FarthestArcSegment = null;
 
                 // The arc with the highest "ArcN" suffix becomes the detail profile. Names without
-                // a numeric suffix are skipped. If no arc matches, FarthestArcSegment stays null.
+                // a numeric suffix are skipped. If no arc matches, the method throws, so the caller
+                // keeps its label.
                 foreach (SketchSegment sketchSegment in sketchSegments)
                 {
                     string segmentName = sketchSegment.GetName();
@@ -312,6 +319,8 @@ namespace SolidworksDrawingTool
                     }
 
                 }
+                if (FarthestArcSegment == null)
+                    throw new InvalidOperationException("No arc found in sketch: " + SketchName);
                 boolSelected = swDraw.Extension.SelectByID2(FarthestArcSegment.GetName(), "SKETCHSEGMENT", 0, 0, 0, false, 0, null, 0);
 
                 int totalRows = 3, totalCols = 3;
@@ -489,6 +498,8 @@ namespace SolidworksDrawingTool
                 { "Dimetric View",  "*Dimetric" },
                 { "Flat Pattern",  "StandardSM-FLAT-PATTERN" }
             };
+            // No base view of an earlier sheet is kept for this sheet's projections.
+            BaseView = null;
             // Check if view name is supported
             if (!viewMap.ContainsKey(viewName))
             {
@@ -597,7 +608,8 @@ namespace SolidworksDrawingTool
             // Get the standard view name
             string standardViewName = viewMap[viewName];
             // A flat-pattern request unfolds from Flatpatternview, and every other name unfolds
-            // from BaseView. The chosen field has to be set before this method runs.
+            // from BaseView. The chosen field has to be set before this method runs; without a
+            // base view on this sheet nothing is selected and the view is reported as not created.
             if (standardViewName == "StandardSM-FLAT-PATTERN")
             {
                 swDraw.Extension.SelectByID2(Flatpatternview.Name, "DRAWINGVIEW", 0.3039615, 0.16716, 0, false, 0, null, 0);
@@ -606,7 +618,7 @@ namespace SolidworksDrawingTool
             else
             {
                 // Select the Base view
-                swDraw.Extension.SelectByID2(BaseView.Name, "DRAWINGVIEW", 0.3039615, 0.16716, 0, false, 0, null, 0);
+                swDraw.Extension.SelectByID2(BaseView?.Name, "DRAWINGVIEW", 0.3039615, 0.16716, 0, false, 0, null, 0);
             }
             // The result is stored in BottomView whichever view name was requested, so the field
             // holds the most recently projected view.
@@ -646,15 +658,15 @@ namespace SolidworksDrawingTool
             // Get the standard view name
             string standardViewName = viewMap[viewName];
 
-            // Select the Base view
-            swDraw.Extension.SelectByID2(BaseView.Name, "DRAWINGVIEW", 0.3039615, 0.16716, 0, false, 0, null, 0);
+            // Select the Base view; without one nothing is selected and no view is created
+            swDraw.Extension.SelectByID2(BaseView?.Name, "DRAWINGVIEW", 0.3039615, 0.16716, 0, false, 0, null, 0);
             int row3 = 3, col3 = 3;
             var (x3, y3) = ComputeMatrixXY(3, 3, row3, col3, SheetWidth, SheetHeight);
             // First create view, then move it to its position
             IsometricView = drawing.CreateUnfoldedViewAt3(row3, col3, 0, false);
-            viewInfo.IsometricViewname = IsometricView.Name;
             if (IsometricView != null)
             {
+                viewInfo.IsometricViewname = IsometricView.Name;
                 double[] viewPos;
                 // Move the view to the requested grid point after it has been created.
                 viewPos = new double[] { x, y };
@@ -726,8 +738,8 @@ namespace SolidworksDrawingTool
             View swView = drawing.GetFirstView();
             while (swView != null)
             {
-                // The first pass skips the isometric view by the name recorded when that view was
-                // created. The second pass skips it by the literal name "Isometric View".
+                // Both passes skip the isometric view by the name recorded when that view was
+                // created.
                 if (swView.Name == viewInfo.IsometricViewname)
                 {
                     swView = swView.GetNextView();
@@ -794,7 +806,7 @@ namespace SolidworksDrawingTool
             swView = drawing.GetFirstView();
             while (swView != null)
             {
-                if (swView.Name == "Isometric View")
+                if (swView.Name == viewInfo.IsometricViewname)
                 {
                     swView = swView.GetNextView();
                     continue;

@@ -598,8 +598,9 @@ namespace SolidworksDrawingTool
                     }
 
                     // ----- Under-Defined Check -----
+                    // The sketch is only opened and closed, never changed, so the status read
+                    // below is the user's own.
                     swModel.EditSketch();
-                    swSketchMgr.FullyDefineSketch(true, true, 6, true, 1, null, 1, null, 1, 1);
                     swModel.InsertSketch2(false);
                     int constrainedStatus = swSketch.GetConstrainedStatus();
                     // Anything other than fully constrained counts as under-defined, including
@@ -935,9 +936,11 @@ namespace SolidworksDrawingTool
 
             foreach (double x in centerX)
             {
-                // The tolerance is exactly zero, so any difference in X from the first cylinder,
-                // however small, counts as misaligned.
-                if (Math.Abs(x - baseline) > 0.0) // exact match
+                // Within 1 µm of the first cylinder's X counts as in line with it, and more than
+                // 0.5 mm off as placed elsewhere; only a difference in between, near the line but
+                // not on it, counts as misaligned.
+                double dx = Math.Abs(x - baseline);
+                if (dx > 1e-6 && dx < 0.0005)
                     return true; // misaligned
             }
 
@@ -991,13 +994,20 @@ namespace SolidworksDrawingTool
                         bool ok = c.GetEndParams(out s, out e, out closed, out periodic);
                         if (!ok) continue;
 
-                        // The arc length of the circular edge itself is compared with the limit; a
-                        // full circle of radius r has length 2πr, so this fires only when that
-                        // length is under 0.2 mm.
-                        double length = c.GetLength3(s, e);
+                        // The bends are the body's cylindrical faces other than the cut's own; the
+                        // shortest distance from the cut edge to each is compared with the limit
+                        // (-1 means no distance was found).
+                        foreach (Face2 bend in body.GetFaces() as object[] ?? new object[0])
+                        {
+                            Surface bendSurface = bend.GetSurface() as Surface;
+                            if (bendSurface == null || !bendSurface.IsCylinder() || Array.IndexOf(vFaces, bend) >= 0)
+                                continue;
 
-                        if (length < minDistanceM)
-                            return true; // Cut edge too close to bend
+                            object point1, point2;
+                            double distance = model.ClosestDistance(edge, bend, out point1, out point2);
+                            if (distance >= 0 && distance < minDistanceM)
+                                return true; // Cut edge too close to bend
+                        }
                     }
                 }
             }

@@ -230,9 +230,9 @@ namespace SolidworksDrawingTool
                     if (child is TextBox tb && tb.Tag.ToString() == attrName)
                         toRemove.Add(tb);
 
-                    // Matched by label prefix, so removing "A" also takes the label of a row named
+                    // Matched by the whole label, so removing "A" leaves the label of a row named
                     // "A:B".
-                    if (child is TextBlock lbl && lbl.Text.StartsWith(attrName + ":"))
+                    if (child is TextBlock lbl && lbl.Text == attrName + ":")
                         toRemove.Add(lbl);
 
                     if (child is Button b && b.Tag?.ToString() == attrName)
@@ -554,7 +554,8 @@ namespace SolidworksDrawingTool
                     inputGrid.IsFlatpattern
                 );
 
-                // Automatically add flat pattern view when there is more than one sheet
+                // Automatically add flat pattern view when there is more than one sheet and the
+                // last sheet has no view plan yet
                 if (sheetCount > 1)
                 {
                     // Create flat pattern view entry on the last sheet
@@ -595,6 +596,10 @@ namespace SolidworksDrawingTool
             Grid viewPanel = contentStack.Children
                 .OfType<Grid>()
                 .First(x => x.Name == $"viewPanel_{sheetIndex}");
+
+            // A view plan already on this sheet, as the user entered it, is kept.
+            if (viewPanel.Children.Count > 0)
+                return;
 
             viewPanel.Children.Clear();
             viewPanel.RowDefinitions.Clear();
@@ -723,7 +728,7 @@ namespace SolidworksDrawingTool
 
                 #region Part CheckBox
                 // Only part documents lead to drawing creation. For other types nothing is
-                // created, yet the completion message below still shows.
+                // created, and the user is told so instead of the completion message below.
                 if (swModel.GetType() == (int)swDocumentTypes_e.swDocPART)
                 {
                     #region bending parameters check
@@ -738,8 +743,14 @@ namespace SolidworksDrawingTool
                         ref bendTableUsed);
                     #endregion
 
-                    _drawingHelper.DrawngCreatnFor_Part(swApp, swModel, config, dictA, bendingAllowance);
+                    if (!_drawingHelper.DrawngCreatnFor_Part(swApp, swModel, config, dictA, bendingAllowance))
+                        return;
 
+                }
+                else
+                {
+                    MessageBox.Show("Active document is not a Part.");
+                    return;
                 }
                 
                 #endregion
@@ -815,14 +826,13 @@ namespace SolidworksDrawingTool
                 dynamic selMgr = swModel.SelectionManager;
                 // Polls every 200 ms on the UI thread until the first selected object is a drawing
                 // view; any other selection is cleared and the wait goes on, so the window is
-                // frozen until a view is picked.
+                // frozen until a view is picked. Each click picks anew.
+                _parentView = null;
                 while (_parentView == null)
                 {
                     System.Threading.Thread.Sleep(200);
                     if (selMgr.GetSelectedObjectCount2(-1) > 0)
                     {
-                        // Once _parentView is set this loop is skipped on every later click, and
-                        // the first picked view's name is shown again.
                         _parentView = selMgr.GetSelectedObject6(1, -1) as IView;
                         if (_parentView == null)
                         {
@@ -885,8 +895,9 @@ namespace SolidworksDrawingTool
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -925,16 +936,15 @@ namespace SolidworksDrawingTool
                 object propsObj = sheet.GetProperties2();
                 double[] props = (double[])propsObj;
 
-                // Takes elements 2 and 3 of the sheet property array and uses their ratio as the
-                // scale; the click point is divided by that ratio to get the reported coordinates.
-                // With values 1 and 2 the ratio is 2, so a click at (0.4, 0.3) reports X = 0.200,
-                // Y = 0.150.
+                // Elements 2 and 3 of the sheet property array are the sheet's scale. The click
+                // point is already in sheet coordinates, so the scale does not apply to it: with
+                // a scale of 1:2 a click at (0.4, 0.3) reports X = 0.400, Y = 0.300.
                 double oX = props[2];
                 double oY = props[3];
                 double paperScale = oY/oX;
 
-                double viewX = clickPointArray[0] / paperScale;
-                double viewY = clickPointArray[1] / paperScale;
+                double viewX = clickPointArray[0];
+                double viewY = clickPointArray[1];
 
                 MessageBox.Show($"Correct Sheet Coordinates:\nX = {viewX:F3}\nY = {viewY:F3}");
             }
@@ -954,42 +964,65 @@ namespace SolidworksDrawingTool
         private string SectionandDetail = "A";
         private void AddSectionView_Click(object sender, RoutedEventArgs e)
         {
-            SldWorks swApp = (SldWorks)Marshal.GetActiveObject("SldWorks.Application");
-
-            dynamic activeDoc = swApp.ActiveDoc;
-            ModelDoc2 swModel = activeDoc;
-            // The cast fails when the active document is not a drawing; nothing here catches it.
-            DrawingDoc swDrawing = (DrawingDoc)swModel;
-
-            if (rbSectionView.IsChecked == true)
+            try
             {
-                _drawingHelper.CreateSectionView(swApp, swModel, swDrawing, txtParentView.Text, Convert.ToChar(SectionandDetail), txtSectionSketch.Text);
-                // Advances the label only after CreateSectionView returns without throwing, so a
-                // view that fails keeps its label for the next try.
-                SectionandDetail = ((char)(Convert.ToChar(SectionandDetail)+1)).ToString();
-                MessageBox.Show("Section View Created Successfully");
+                SldWorks swApp = (SldWorks)Marshal.GetActiveObject("SldWorks.Application");
+
+                dynamic activeDoc = swApp.ActiveDoc;
+                ModelDoc2 swModel = activeDoc;
+                if (swModel == null || swModel.GetType() != 3) // 3 = Drawing
+                {
+                    MessageBox.Show("Please open a drawing document.");
+                    return;
+                }
+                DrawingDoc swDrawing = (DrawingDoc)swModel;
+
+                if (rbSectionView.IsChecked == true)
+                {
+                    _drawingHelper.CreateSectionView(swApp, swModel, swDrawing, txtParentView.Text, Convert.ToChar(SectionandDetail), txtSectionSketch.Text);
+                    // Advances the label only after CreateSectionView returns without throwing, so a
+                    // view that fails keeps its label for the next try.
+                    SectionandDetail = ((char)(Convert.ToChar(SectionandDetail)+1)).ToString();
+                    MessageBox.Show("Section View Created Successfully");
+                }
+
+                // Tested separately from the section branch; both radio buttons are in one group, so
+                // at most one branch runs per click.
+                if(rbDetailView.IsChecked == true)
+                {
+                    _drawingHelper.CreateDetailView(swApp, swModel, swDrawing, txtParentView.Text, Convert.ToChar(SectionandDetail), txtSectionSketch.Text);
+                    SectionandDetail = ((char)(Convert.ToChar(SectionandDetail) + 1)).ToString();
+                    MessageBox.Show("Detailed View Created Successfully");
+                }
             }
-
-            // Tested separately from the section branch; both radio buttons are in one group, so
-            // at most one branch runs per click.
-            if(rbDetailView.IsChecked == true)
+            catch (Exception ex)
             {
-                _drawingHelper.CreateDetailView(swApp, swModel, swDrawing, txtParentView.Text, Convert.ToChar(SectionandDetail), txtSectionSketch.Text);
-                SectionandDetail = ((char)(Convert.ToChar(SectionandDetail) + 1)).ToString();
-                MessageBox.Show("Detailed View Created Successfully");
+                MessageBox.Show(ex.Message);
             }
         }
 
         private void AddDimemsion_Click(object sender, RoutedEventArgs e)
         {
-            SldWorks swApp = (SldWorks)Marshal.GetActiveObject("SldWorks.Application");
+            try
+            {
+                SldWorks swApp = (SldWorks)Marshal.GetActiveObject("SldWorks.Application");
 
-            dynamic activeDoc = swApp.ActiveDoc;
-            ModelDoc2 swModel = activeDoc;
-            // Like AddSectionView_Click, this needs an open drawing and has no catch.
-            DrawingDoc drawingDoc = (DrawingDoc)swModel;
+                dynamic activeDoc = swApp.ActiveDoc;
+                ModelDoc2 swModel = activeDoc;
+                // Like AddSectionView_Click, this needs an open drawing.
+                if (swModel == null || swModel.GetType() != 3) // 3 = Drawing
+                {
+                    MessageBox.Show("Please open a drawing document.");
+                    return;
+                }
+                DrawingDoc drawingDoc = (DrawingDoc)swModel;
 
-            _drawingHelper.CreateDimensions(swModel, drawingDoc);
+                _drawingHelper.CreateDimensions(swModel, drawingDoc);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
         }
         #endregion
         #endregion

@@ -39,6 +39,7 @@ namespace SolidWorks.Interop.sldworks
         Feature FirstFeature();
         object GetMassProperties2(ref int Status);
         object GetConfigurationNames();
+        double ClosestDistance(object Object1, object Object2, out object Point1, out object Point2);
     }
 
     public interface ModelDocExtension

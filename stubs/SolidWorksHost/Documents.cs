@@ -74,6 +74,26 @@ namespace SolidWorksHost
             return new double[] { 0, 0, 0, 0, 0, Mass };
         }
 
+        /// <summary>
+        /// From an edge to a cylindrical face: the least distance of points along the edge to the
+        /// cylinder, which the input file gives without bounds; -1, no solution, for other objects.
+        /// </summary>
+        public double ClosestDistance(object Object1, object Object2, out object Point1, out object Point2)
+        {
+            Point1 = Point2 = null;
+            if (!(Object1 is EdgeItem edge) || !(Object2 is FaceItem face) || face.Cylinder == null) return -1;
+            double[] c = face.Cylinder;
+            double best = -1;
+            for (int i = 0; i < 360; i++)
+            {
+                double[] p = edge.Curve.At(edge.Curve.End * i / 360), v = Vec.Sub(p, c);
+                double along = v[0] * c[3] + v[1] * c[4] + v[2] * c[5], toAxis = Math.Sqrt(Math.Max(0, Math.Pow(Vec.Length(v), 2) - along * along));
+                double d = Math.Abs(toAxis - c[6]);
+                if (best < 0 || d < best) { best = d; Point1 = p; }
+            }
+            return best;
+        }
+
         public virtual Note InsertNote(string Text) => null;
         public virtual object AddDimension2(double X, double Y, double Z) => null;
         public object AddDimension(double X, double Y, double Z, int Direction) => AddDimension2(X, Y, Z);

@@ -111,9 +111,9 @@ namespace DrawingTool.Tests
             Assert.Equal(new[] { "Line4", "Arc2" }, new[] { section.Profile.Name, detail.Profile.Name });
             AssertAt(1, 0, section.Position);
             AssertAt(1, 0, detail.Position);
-            helper.CreateSectionView(app, drawing, drawing, "Drawing View9", 'C', "Sketch1");
-            helper.CreateDetailView(app, drawing, drawing, "Drawing View9", 'C', "Sketch1");
-            Assert.Equal(new[] { "Failed to find view: Drawing View9", "Failed to find view: Drawing View9" }, MessageBoxes.Shown);
+            // A view that is not there fails, so the window shows no success and keeps the label.
+            foreach (var add in new Action[] { () => helper.CreateSectionView(app, drawing, drawing, "Drawing View9", 'C', "Sketch1"), () => helper.CreateDetailView(app, drawing, drawing, "Drawing View9", 'C', "Sketch1") })
+                Assert.Equal("Failed to find view: Drawing View9", Assert.Throws<InvalidOperationException>(add).Message);
         }
 
         [Fact]

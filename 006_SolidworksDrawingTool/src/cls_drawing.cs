@@ -186,7 +186,7 @@ namespace SolidworksDrawingTool
 
             if (associatedView == null)
             {
-                MessageBox.Show("Failed to find view: " + viewName);
+                throw new InvalidOperationException("Failed to find view: " + viewName);
             }
             else
             {
@@ -268,7 +268,7 @@ namespace SolidworksDrawingTool
 
             if (associatedView == null)
             {
-                MessageBox.Show("Failed to find view: " + viewName);
+                throw new InvalidOperationException("Failed to find view: " + viewName);
             }
             else
             {

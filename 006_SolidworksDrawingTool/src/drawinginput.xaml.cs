@@ -930,19 +930,8 @@ namespace SolidworksDrawingTool
                     }
                 }
 
-                DrawingDoc drwDoc = (DrawingDoc)swModel;
-                Sheet sheet = (Sheet)drwDoc.GetCurrentSheet();
-
-                object propsObj = sheet.GetProperties2();
-                double[] props = (double[])propsObj;
-
-                // Elements 2 and 3 of the sheet property array are the sheet's scale. The click
-                // point is already in sheet coordinates, so the scale does not apply to it: with
-                // a scale of 1:2 a click at (0.4, 0.3) reports X = 0.400, Y = 0.300.
-                double oX = props[2];
-                double oY = props[3];
-                double paperScale = oY/oX;
-
+                // The click point is already in sheet coordinates, so the sheet's scale does not
+                // apply to it: with a scale of 1:2 a click at (0.4, 0.3) reports X = 0.400, Y = 0.300.
                 double viewX = clickPointArray[0];
                 double viewY = clickPointArray[1];
 

@@ -83,7 +83,6 @@ namespace SolidWorks.Interop.sldworks
         bool SetName(string NameIn);
         bool SetScale(double Numerator, double Denominator, bool FirstAngle, bool Reserved);
         object GetProperties();
-        object GetProperties2();
         int GetSize(ref double Width, ref double Height);
         void SetTemplateName(string TemplateIn);
         int ReloadTemplate(bool KeepModifications);

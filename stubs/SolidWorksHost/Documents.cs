@@ -377,7 +377,6 @@ namespace SolidWorksHost
         }
 
         public object GetProperties() => new double[] { PaperSize, TemplateIn, Scale[0], Scale[1], FirstAngle ? 1 : 0, Width, Height };
-        public object GetProperties2() => GetProperties();
 
         public int GetSize(ref double Width, ref double Height)
         {

@@ -2,7 +2,7 @@
 // and members that the suite calls, as interfaces, since one object of the host answers to several
 // of them (ModelDoc2 and DrawingDoc or PartDoc, Edge and Entity, View and IView). The running
 // stand-in that implements them is stubs/SolidWorksHost. ICommandManager and ISwAddin are declared
-// by the add-in (005) itself; GetCommandManager hands out the CommandManager declared here.
+// by the add-in (MySolidWorksAddin) itself; GetCommandManager hands out the CommandManager declared here.
 namespace SolidWorks.Interop.sldworks
 {
     public interface SldWorks

@@ -39,7 +39,7 @@ public class SWDrawingEngine
         swDrawing = (DrawingDoc)swApp.NewDocument(templatePath, (int)swDwgPaperSizes_e.swDwgPaperAsize, 0, 0);
         ModelDoc2 drawingModel = (ModelDoc2)swDrawing;
         Sheet swSheet = (Sheet)swDrawing.GetCurrentSheet();
-        swSheet.SetScale((double)scaleNumerator, (double)scaleDenominator, true, true);
+        swSheet.SetScale(scaleNumerator, scaleDenominator, true, true);
         swSheet.GetName();
 
         double[] sheetProps = (double[])swSheet.GetProperties();
@@ -57,7 +57,7 @@ public class SWDrawingEngine
         double Y_ALIGN_OFFSET = sheetH * 0.20;
 
         // Reapply sheet scale before creating drawing views
-        swSheet.SetScale((double)scaleNumerator, (double)scaleDenominator, true, true);
+        swSheet.SetScale(scaleNumerator, scaleDenominator, true, true);
 
         // Create primary ortho view
         View front = swDrawing.CreateDrawViewFromModelView3(modelPath, primaryViewName, X_FRONT, Y_FRONT, 0);
@@ -110,7 +110,7 @@ public class SWDrawingEngine
         {
             // The new sheet becomes the current sheet, so the next line reads its size and the
             // flat pattern is centred on it.
-            swDrawing.NewSheet3("Flat Pattern Sheet", 8, 13, 1, 1, true, "", 0, 0, "");
+            swDrawing.NewSheet3("Flat Pattern Sheet", (int)swDwgPaperSizes_e.swDwgPaperA3size, (int)swDwgTemplates_e.swDwgTemplateNone, 1, 1, true, "", 0, 0, "");
             Sheet flatSheet = (Sheet)swDrawing.GetCurrentSheet();
             double[] flatProps = (double[])flatSheet.GetProperties();
             View flat = swDrawing.CreateFlatPatternViewFromModelView3(

@@ -419,8 +419,7 @@ namespace GenerateDimensions
                 {
                     try
                     {
-                        dynamic curveObj = swEdge.GetCurve();
-                        Curve swCurve = (Curve)curveObj;
+                        Curve swCurve = (Curve)swEdge.GetCurve();
 
                         if (swCurve == null) continue;
 
@@ -639,8 +638,7 @@ namespace GenerateDimensions
 
                 // The three coordinates become the X, Y, Z arguments of AddDimension2 in
                 // PlaceEdgeDimension.
-                double[] final = (double[])swPoint.ArrayData;
-                return final;   // Text placed ABOVE the line
+                return (double[])swPoint.ArrayData;   // Text placed ABOVE the line
             }
             catch (System.Exception ex)
             {
@@ -675,10 +673,8 @@ namespace GenerateDimensions
             bool b1, b2;
             c.GetEndParams(out t1, out t2, out b1, out b2);
 
-            var evalResult1 = c.Evaluate(t1);
-            var evalResult2 = c.Evaluate(t2);
-            s = (double[])evalResult1;
-            e = (double[])evalResult2;
+            s = (double[])c.Evaluate(t1);
+            e = (double[])c.Evaluate(t2);
         }
 
         private double CalculateDist(double[] p1, double[] p2)

@@ -33,7 +33,7 @@ namespace DrawingTool.Tests
             bool ok = false;
             helper.ExtractBendingParameters(part, part, ref note, ref ok);
             var attributes = new Dictionary<string, string> { ["Material:"] = "AISI 304", ["Drawn By:"] = "QA" };
-            helper.DrawngCreatnFor_Part(app, part, config, attributes, note);
+            helper.DrawingCreationFor_Part(app, part, config, attributes, note);
             return app.Documents.OfType<Drawing>().SingleOrDefault();
         }
 
@@ -87,7 +87,7 @@ namespace DrawingTool.Tests
         {
             var app = StandIn.Start("part.xml");
             var helper = new cls_drawing();
-            Assert.False(helper.DrawngCreatnFor_Part(app, app.Active, new UserDrawingConfig { TemplateFile = "A3-missing.slddrt" }, null, ""));
+            Assert.False(helper.DrawingCreationFor_Part(app, app.Active, new UserDrawingConfig { TemplateFile = "A3-missing.slddrt" }, null, ""));
             Assert.Empty(app.Documents.OfType<Drawing>());
             // The base view names of the dialog before it offered the names the map knows: no base
             // view, so no view is projected from it, and the next sheet is still built.

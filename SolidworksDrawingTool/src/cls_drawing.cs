@@ -24,14 +24,14 @@ namespace SolidworksDrawingTool
         public string IsoViews = "";
         private View Flatpatternview = null;
         private View BaseView = null;
-        private View BottomView = null;
+        private View ProjectedView = null;
         private View IsometricView = null;
         private string IsometricViewName = null;
         private ViewInfo viewInfo = new ViewInfo();
         /// <summary>
         /// Returns false when no drawing was created or building it failed; the reason has been shown.
         /// </summary>
-        public bool DrawngCreatnFor_Part(SldWorks swApp, ModelDoc2 swModel, UserDrawingConfig cfg, Dictionary<string, string> TitleBlkAttributeInfoDict, String bendNote)
+        public bool DrawingCreationFor_Part(SldWorks swApp, ModelDoc2 swModel, UserDrawingConfig cfg, Dictionary<string, string> TitleBlkAttributeInfoDict, String bendNote)
         {
             try
             {
@@ -170,7 +170,7 @@ namespace SolidworksDrawingTool
             }
         }
 
-        public void CreateSectionView(SldWorks swApp, ModelDoc2 swDraw, DrawingDoc drawing, string viewName, char SectionandDetail, string SketchName)
+        public void CreateSectionView(SldWorks swApp, ModelDoc2 swDraw, DrawingDoc drawing, string viewName, char viewLabel, string SketchName)
         {
 
             drawing.ActivateView(viewName);
@@ -215,7 +215,7 @@ namespace SolidworksDrawingTool
                 Sketch originalSketch = associatedView.GetSketch();
                 object[] sketchSegments = (object[])originalSketch.GetSketchSegments();
                 int maxLineNumber = 0;
-                SketchSegment FarthestLineSegment = null;
+                SketchSegment LatestLineSegment = null;
 
                 // The segment with the highest "LineN" suffix is treated as the most recently
                 // created one. Names without a numeric suffix are skipped. If no segment matches,
@@ -232,27 +232,27 @@ namespace SolidworksDrawingTool
                             if (lineNumber > maxLineNumber)
                             {
                                 maxLineNumber = lineNumber;
-                                FarthestLineSegment = sketchSegment;
+                                LatestLineSegment = sketchSegment;
                             }
                         }
                     }
 
                 }
-                if (FarthestLineSegment == null)
+                if (LatestLineSegment == null)
                     throw new InvalidOperationException("No line found in sketch: " + SketchName);
-                boolSelected = swDraw.Extension.SelectByID2(FarthestLineSegment.GetName(), "SKETCHSEGMENT", 0, 0, 0, false, 0, null, 0);
+                boolSelected = swDraw.Extension.SelectByID2(LatestLineSegment.GetName(), "SKETCHSEGMENT", 0, 0, 0, false, 0, null, 0);
 
                 int totalRows = 3, totalCols = 3;
                 int row = 1, col = 0;
                 var (sectionViewPositionX, sectionViewPositionY) = ComputeMatrixXY(totalCols, totalRows, row, col, SheetWidth, SheetHeight);
 
                 View sectionView = null;
-                sectionView = drawing.CreateSectionViewAt5(sectionViewPositionX, sectionViewPositionY, 0, Convert.ToString(SectionandDetail), 1, null, 0.00835);
+                sectionView = drawing.CreateSectionViewAt5(sectionViewPositionX, sectionViewPositionY, 0, Convert.ToString(viewLabel), 1, null, 0.00835);
 
             }
         }
 
-        public void CreateDetailView(SldWorks swApp, ModelDoc2 swDraw, DrawingDoc drawing, string viewName, char SectionandDetail, string SketchName)
+        public void CreateDetailView(SldWorks swApp, ModelDoc2 swDraw, DrawingDoc drawing, string viewName, char viewLabel, string SketchName)
         {
             
             drawing.ActivateView(viewName);
@@ -296,7 +296,7 @@ namespace SolidworksDrawingTool
                 Sketch originalSketch = associatedView.GetSketch();
                 object[] sketchSegments = (object[])originalSketch.GetSketchSegments();
                 int maxArcNumber = 0;
-                SketchSegment FarthestArcSegment = null;
+                SketchSegment LatestArcSegment = null;
 
                 // The arc with the highest "ArcN" suffix becomes the detail profile. Names without
                 // a numeric suffix are skipped. If no arc matches, the method throws, so the caller
@@ -313,20 +313,20 @@ namespace SolidworksDrawingTool
                             if (arcNumber > maxArcNumber)
                             {
                                 maxArcNumber = arcNumber;
-                                FarthestArcSegment = sketchSegment;
+                                LatestArcSegment = sketchSegment;
                             }
                         }
                     }
 
                 }
-                if (FarthestArcSegment == null)
+                if (LatestArcSegment == null)
                     throw new InvalidOperationException("No arc found in sketch: " + SketchName);
-                boolSelected = swDraw.Extension.SelectByID2(FarthestArcSegment.GetName(), "SKETCHSEGMENT", 0, 0, 0, false, 0, null, 0);
+                boolSelected = swDraw.Extension.SelectByID2(LatestArcSegment.GetName(), "SKETCHSEGMENT", 0, 0, 0, false, 0, null, 0);
 
                 int totalRows = 3, totalCols = 3;
                 int row = 1, col = 0;
-                var (sectionViewPositionX, sectionViewPositionY) = ComputeMatrixXY(totalCols, totalRows, row, col, SheetWidth, SheetHeight);
-                View DetailView = drawing.CreateDetailViewAt3(sectionViewPositionX, sectionViewPositionY, 0, 0, 1, 1, Convert.ToString(SectionandDetail), 1, false);
+                var (detailViewPositionX, detailViewPositionY) = ComputeMatrixXY(totalCols, totalRows, row, col, SheetWidth, SheetHeight);
+                View DetailView = drawing.CreateDetailViewAt3(detailViewPositionX, detailViewPositionY, 0, 0, 1, 1, Convert.ToString(viewLabel), 1, false);
             }
         }
         // Compute X, Y in meters
@@ -620,11 +620,11 @@ namespace SolidworksDrawingTool
                 // Select the Base view
                 swDraw.Extension.SelectByID2(BaseView?.Name, "DRAWINGVIEW", 0.3039615, 0.16716, 0, false, 0, null, 0);
             }
-            // The result is stored in BottomView whichever view name was requested, so the field
+            // The result is stored in ProjectedView whichever view name was requested, so the field
             // holds the most recently projected view.
-            BottomView = drawing.CreateUnfoldedViewAt3(x, y, 0, false);
+            ProjectedView = drawing.CreateUnfoldedViewAt3(x, y, 0, false);
             
-        if(BottomView == null)
+        if(ProjectedView == null)
             {
                 MessageBox.Show($"Failed to create view: {viewName}");
             }

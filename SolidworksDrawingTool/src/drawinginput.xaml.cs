@@ -743,7 +743,7 @@ namespace SolidworksDrawingTool
                         ref bendTableUsed);
                     #endregion
 
-                    if (!_drawingHelper.DrawngCreatnFor_Part(swApp, swModel, config, dictA, bendingAllowance))
+                    if (!_drawingHelper.DrawingCreationFor_Part(swApp, swModel, config, dictA, bendingAllowance))
                         return;
 
                 }
@@ -950,7 +950,7 @@ namespace SolidworksDrawingTool
         /// character after each view. After "A" and "B" the next view gets "C"; after "Z" it moves
         /// on to the next character code.
         /// </summary>
-        private string SectionandDetail = "A";
+        private string nextViewLabel = "A";
         private void AddSectionView_Click(object sender, RoutedEventArgs e)
         {
             try
@@ -968,10 +968,10 @@ namespace SolidworksDrawingTool
 
                 if (rbSectionView.IsChecked == true)
                 {
-                    _drawingHelper.CreateSectionView(swApp, swModel, swDrawing, txtParentView.Text, Convert.ToChar(SectionandDetail), txtSectionSketch.Text);
+                    _drawingHelper.CreateSectionView(swApp, swModel, swDrawing, txtParentView.Text, Convert.ToChar(nextViewLabel), txtSectionSketch.Text);
                     // Advances the label only after CreateSectionView returns without throwing, so a
                     // view that fails keeps its label for the next try.
-                    SectionandDetail = ((char)(Convert.ToChar(SectionandDetail)+1)).ToString();
+                    nextViewLabel = ((char)(Convert.ToChar(nextViewLabel)+1)).ToString();
                     MessageBox.Show("Section View Created Successfully");
                 }
 
@@ -979,8 +979,8 @@ namespace SolidworksDrawingTool
                 // at most one branch runs per click.
                 if(rbDetailView.IsChecked == true)
                 {
-                    _drawingHelper.CreateDetailView(swApp, swModel, swDrawing, txtParentView.Text, Convert.ToChar(SectionandDetail), txtSectionSketch.Text);
-                    SectionandDetail = ((char)(Convert.ToChar(SectionandDetail) + 1)).ToString();
+                    _drawingHelper.CreateDetailView(swApp, swModel, swDrawing, txtParentView.Text, Convert.ToChar(nextViewLabel), txtSectionSketch.Text);
+                    nextViewLabel = ((char)(Convert.ToChar(nextViewLabel) + 1)).ToString();
                     MessageBox.Show("Detailed View Created Successfully");
                 }
             }

@@ -571,7 +571,6 @@ namespace SolidworksDrawingTool
             TabItem selectedTab = tabSheets.Items[sheetIndex - 1] as TabItem;
             ScrollViewer scrollViewer = selectedTab.Content as ScrollViewer;
 
-            // ✅ StackPanel directly hai, isko Grid kehna band karo
             StackPanel contentStack = scrollViewer.Content as StackPanel;
 
             Grid viewPanel = contentStack.Children
@@ -672,7 +671,6 @@ namespace SolidworksDrawingTool
                     // their defaults.
                     if (viewPanel.Children.Count > 0)
                     {
-                        // ✅ Border type proper cast karo
                         Border viewBorder = viewPanel.Children[0] as Border;
                         StackPanel viewStack = viewBorder.Child as StackPanel;
 
@@ -687,7 +685,7 @@ namespace SolidworksDrawingTool
                     config.Sheets.Add(sheet);
                 }
 
-                Dictionary<string, string> dictA = new Dictionary<string, string>();
+                Dictionary<string, string> titleBlockAttributes = new Dictionary<string, string>();
 
                 if (AttributeWidgetsDict.Count > 0)
                 {
@@ -699,7 +697,7 @@ namespace SolidworksDrawingTool
                         // AddAttributeRow (for example "Material:"). Dictionary.Add throws on a
                         // repeated label, and IsAttributeExists does not check rows loaded from
                         // the file.
-                        dictA.Add(tb.Text, txtB.Text);
+                        titleBlockAttributes.Add(tb.Text, txtB.Text);
                     }
                 }
 
@@ -732,18 +730,18 @@ namespace SolidworksDrawingTool
                 if (swModel.GetType() == (int)swDocumentTypes_e.swDocPART)
                 {
                     #region bending parameters check
-                    string bendingAllowance = "";
-                    bool bendTableUsed = false;
+                    string bendNote = "";
+                    bool bendNoteExtracted = false;
                     PartDoc swPart = (PartDoc)activeDoc;
 
                     _drawingHelper.ExtractBendingParameters(
                         swModel,
                         swPart,
-                        ref bendingAllowance,
-                        ref bendTableUsed);
+                        ref bendNote,
+                        ref bendNoteExtracted);
                     #endregion
 
-                    if (!_drawingHelper.DrawingCreationFor_Part(swApp, swModel, config, dictA, bendingAllowance))
+                    if (!_drawingHelper.DrawingCreationFor_Part(swApp, swModel, config, titleBlockAttributes, bendNote))
                         return;
 
                 }
@@ -813,15 +811,14 @@ namespace SolidworksDrawingTool
                 dynamic activeDoc = swApp.ActiveDoc;
                 ModelDoc2 swModel = activeDoc;
 
-                // Document type 3 is a drawing.
-                if (swModel == null || swModel.GetType() != 3) // 3 = Drawing
+                if (swModel == null || swModel.GetType() != (int)swDocumentTypes_e.swDocDRAWING)
                 {
                     MessageBox.Show("Please open a drawing document.");
                     return;
                 }
 
                 swModel.ClearSelection2(true);
-                swApp.SendMsgToUser2("Click anywhere inside the parent drawing view.", 2, 2);
+                swApp.SendMsgToUser2("Click anywhere inside the parent drawing view.", (int)swMessageBoxIcon_e.swMbInformation, (int)swMessageBoxBtn_e.swMbOk);
 
                 dynamic selMgr = swModel.SelectionManager;
                 // Polls every 200 ms on the UI thread until the first selected object is a drawing
@@ -864,7 +861,7 @@ namespace SolidworksDrawingTool
                 }
 
                 swModel.ClearSelection2(true);
-                swApp.SendMsgToUser2("Please select a Sketch in the graphics area.", 2, 2);
+                swApp.SendMsgToUser2("Please select a Sketch in the graphics area.", (int)swMessageBoxIcon_e.swMbInformation, (int)swMessageBoxBtn_e.swMbOk);
 
                 dynamic selMgr = swModel.SelectionManager;
                 bool validSelection = false;
@@ -909,14 +906,14 @@ namespace SolidworksDrawingTool
                 dynamic activeDoc = swApp.ActiveDoc;
                 ModelDoc2 swModel = activeDoc;
 
-                if (swModel == null || swModel.GetType() != 3) // 3 = Drawing
+                if (swModel == null || swModel.GetType() != (int)swDocumentTypes_e.swDocDRAWING)
                 {
                     MessageBox.Show("Please open a drawing document.");
                     return;
                 }
 
                 swModel.ClearSelection2(true);
-                swApp.SendMsgToUser2("Click anywhere on the drawing sheet to place the view.", 2, 2);
+                swApp.SendMsgToUser2("Click anywhere on the drawing sheet to place the view.", (int)swMessageBoxIcon_e.swMbInformation, (int)swMessageBoxBtn_e.swMbOk);
 
                 dynamic selMgr = swModel.SelectionManager;
                 double[] clickPointArray = null;
@@ -925,8 +922,7 @@ namespace SolidworksDrawingTool
                     System.Threading.Thread.Sleep(200);
                     if (selMgr.GetSelectedObjectCount2(-1) > 0)
                     {
-                        dynamic dynObj = selMgr.GetSelectionPoint2(1, -1);
-                        clickPointArray = (double[])dynObj;
+                        clickPointArray = (double[])selMgr.GetSelectionPoint2(1, -1);
                     }
                 }
 
@@ -959,7 +955,7 @@ namespace SolidworksDrawingTool
 
                 dynamic activeDoc = swApp.ActiveDoc;
                 ModelDoc2 swModel = activeDoc;
-                if (swModel == null || swModel.GetType() != 3) // 3 = Drawing
+                if (swModel == null || swModel.GetType() != (int)swDocumentTypes_e.swDocDRAWING)
                 {
                     MessageBox.Show("Please open a drawing document.");
                     return;
@@ -999,7 +995,7 @@ namespace SolidworksDrawingTool
                 dynamic activeDoc = swApp.ActiveDoc;
                 ModelDoc2 swModel = activeDoc;
                 // Like AddSectionView_Click, this needs an open drawing.
-                if (swModel == null || swModel.GetType() != 3) // 3 = Drawing
+                if (swModel == null || swModel.GetType() != (int)swDocumentTypes_e.swDocDRAWING)
                 {
                     MessageBox.Show("Please open a drawing document.");
                     return;

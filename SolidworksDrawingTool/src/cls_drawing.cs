@@ -667,10 +667,8 @@ namespace SolidworksDrawingTool
             if (IsometricView != null)
             {
                 viewInfo.IsometricViewname = IsometricView.Name;
-                double[] viewPos;
                 // Move the view to the requested grid point after it has been created.
-                viewPos = new double[] { x, y };
-                IsometricView.Position = viewPos;
+                IsometricView.Position = new double[] { x, y };
 
                 // Refresh drawing to reflect the new position
                 swDraw.EditRebuild3();

@@ -300,7 +300,7 @@ namespace AddNotes
             if (swNote != null)
             {
                 Annotation swAnn = swNote.GetAnnotation();
-                swAnn.SetPosition(X - 0.03, Y, 0); ;
+                swAnn.SetPosition(X - 0.03, Y, 0);
             }
         }
 
